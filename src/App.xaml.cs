@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace DomainNameGenerator
+{
+    public partial class App : Application
+    {
+    }
+}
