@@ -9,11 +9,11 @@ namespace DomainNameGenerator
     {
         /// <summary>
         /// Each entry produces two names and two network lookups, so the list length directly sets
-        /// how long a search takes. Entries repeat, such as "Web", "Pro" and "Cloud", and a
-        /// repeated entry is looked up and listed again. Entries are capitalised so joined names
-        /// read as separate words, for example "CatShop.com". Entries should hold only letters,
-        /// digits or hyphens, because each is placed straight into a domain name and into a lookup
-        /// query and browser address.
+        /// how long a search takes. Entries repeat, such as "Web", "Pro" and "Cloud"; a search goes
+        /// over the distinct entries, so a repeated entry is looked up and listed once. Entries are
+        /// capitalised so joined names read as separate words, for example "CatShop.com". Entries
+        /// should hold only letters, digits or hyphens, because each is placed straight into a
+        /// domain name and into a lookup query and browser address.
         /// </summary>
         public static List<string> Words = new List<string>() {
                 "My",

@@ -18,6 +18,8 @@ namespace DomainNameGenerator
     /// </summary>
     public partial class MainWindow : Window
     {
+        private BackgroundWorker worker = new BackgroundWorker();
+
         public MainWindow()
         {
             InitializeComponent();
@@ -29,10 +31,6 @@ namespace DomainNameGenerator
         /// </summary>
         private void btnSearch_Click(object sender, RoutedEventArgs e)
         {
-            // A fresh worker is made on every click, so a search already running keeps going and
-            // its rows mix into the newly cleared list.
-            var worker = new BackgroundWorker();
-
             if (!string.IsNullOrEmpty(txbWord.Text))
             {
                 if (worker.WorkerSupportsCancellation)
@@ -46,12 +44,9 @@ namespace DomainNameGenerator
                 this.Cursor = Cursors.Wait;
                 btnSearchText.Text = "New Search Domains";
                 
+                worker = new BackgroundWorker { WorkerSupportsCancellation = true };
                 worker.DoWork += worker_DoWork;
                 worker.RunWorkerAsync();
-                
-                // RunWorkerAsync returns at once, so the wait cursor is reset almost immediately
-                // rather than when the search ends.
-                this.Cursor = Cursors.Arrow;
             }
             else
             {
@@ -60,21 +55,30 @@ namespace DomainNameGenerator
         }
 
         /// <summary>
-        /// Runs on a worker thread; the button label can only be set through its Dispatcher.
+        /// Runs on a worker thread; the button label and cursor can only be set through the
+        /// Dispatcher. A cancelled search leaves both to the search that replaced it.
         /// </summary>
         void worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            CheckWords();
+            var worker = (BackgroundWorker)sender;
+            CheckWords(worker);
             btnSearchText.Dispatcher.Invoke(
                 DispatcherPriority.Render,
-                new Action(() => btnSearchText.Text = "Search Domains"));
+                new Action(() =>
+                {
+                    if (!worker.CancellationPending)
+                    {
+                        btnSearchText.Text = "Search Domains";
+                        this.Cursor = Cursors.Arrow;
+                    }
+                }));
         }
 
         /// <summary>
         /// Checks each list word both after and before the typed word, so every word costs two
         /// lookups and two rows. With "cat" and "Shop": "CatShop.com" then "ShopCat.com".
         /// </summary>
-        private void CheckWords()
+        private void CheckWords(BackgroundWorker worker)
         {
             string customerWord = "";
                     
@@ -89,20 +93,26 @@ namespace DomainNameGenerator
             // unless the box is cleared before this read.
             customerWord = Char.ToUpper(customerWord[0]) + customerWord.Remove(0, 1);
 
-            foreach (var word in AllWords.Words)
+            foreach (var word in AllWords.Words.Distinct())
             {
+                if (worker.CancellationPending)
+                {
+                    return;
+                }
+
                 string uriSuffix = customerWord + word + ".com";
                 // Available is the inverse of the lookup result: a name is shown as free only when
                 // the server reports no match.
                 ListViewItemWord listItemSuffix = new ListViewItemWord(uriSuffix, !IsWebsiteUp(uriSuffix));
-                System.Action updateUiSuffix = () => lvWords.Items.Add(listItemSuffix);
+                System.Action updateUiSuffix = () => { if (!worker.CancellationPending) lvWords.Items.Add(listItemSuffix); };
                 // Each row is added through the list's Dispatcher because its Items may only be
-                // changed on the UI thread.
+                // changed on the UI thread; a row of a cancelled search is dropped there, after
+                // the click that cancelled it has cleared the list.
                 lvWords.Dispatcher.Invoke(DispatcherPriority.Render, updateUiSuffix);
 
                 string uriPrefix = word + customerWord + ".com";
                 ListViewItemWord listItemPrefix = new ListViewItemWord(uriPrefix, !IsWebsiteUp(uriPrefix));
-                System.Action updateUiPrefix = () => lvWords.Items.Add(listItemPrefix);
+                System.Action updateUiPrefix = () => { if (!worker.CancellationPending) lvWords.Items.Add(listItemPrefix); };
                 lvWords.Dispatcher.Invoke(DispatcherPriority.Render, updateUiPrefix);
             }
         }
