@@ -125,22 +125,31 @@ namespace DomainNameGenerator
         private Boolean IsWebsiteUp(String uri)
         {
             StringBuilder buff = new StringBuilder();
-            // One new connection is opened per name; a refused or failed connection throws, and
-            // nothing here catches it.
-            TcpClient whois = new TcpClient("whois.crsnic.net", 43);
-            var nws = whois.GetStream();
-
-            var bs = new BufferedStream(nws);
-            var sw = new StreamWriter(bs);
-            // The whois protocol expects one query line ended by CR LF, which WriteLine supplies;
-            // Flush sends it before reading starts.
-            sw.WriteLine(uri);
-            sw.Flush();
-
-            var sr = new StreamReader(bs);
-            while (!sr.EndOfStream)
+            // One new connection is opened per name and closed, with its stream, once the reply
+            // is read. A refused or broken connection leaves the reply empty, so that name counts
+            // as registered and the search goes on with the next one.
+            try
             {
-                buff.AppendLine(sr.ReadLine());
+                using (TcpClient whois = new TcpClient("whois.crsnic.net", 43))
+                {
+                    var nws = whois.GetStream();
+
+                    var bs = new BufferedStream(nws);
+                    var sw = new StreamWriter(bs);
+                    // The whois protocol expects one query line ended by CR LF, which WriteLine
+                    // supplies; Flush sends it before reading starts.
+                    sw.WriteLine(uri);
+                    sw.Flush();
+
+                    var sr = new StreamReader(bs);
+                    while (!sr.EndOfStream)
+                    {
+                        buff.AppendLine(sr.ReadLine());
+                    }
+                }
+            }
+            catch (Exception e) when (e is SocketException || e is IOException)
+            {
             }
 
             if (!buff.ToString().Contains("No match for"))
