@@ -186,9 +186,9 @@ namespace DomainNameGenerator
             }
 
             String uri;
-            Boolean avalible = ((ListViewItemWord)lvWords.SelectedItems[0]).Available;
+            Boolean available = ((ListViewItemWord)lvWords.SelectedItems[0]).Available;
 
-            if(avalible)
+            if(available)
             {
                 uri = "http://affiliate.godaddy.com/redirect/domainsearch?DomainToCheck=" + ((ListViewItemWord)lvWords.SelectedItems[0]).Address + "&tld=com&Submit&q=AFFILIATE_ID_PLACEHOLDER";
             }
