@@ -197,8 +197,7 @@ namespace DomainNameGenerator
                 uri = "http://www.namestall.com/whois/" + ((ListViewItemWord)lvWords.SelectedItems[0]).Address;
             }
 
-            string sURI = uri;
-            Uri myURI = new Uri(sURI);
+            Uri myURI = new Uri(uri);
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(myURI.AbsoluteUri));
         }
     }
