@@ -103,7 +103,7 @@ namespace DomainNameGenerator
                 string uriSuffix = customerWord + word + ".com";
                 // Available is the inverse of the lookup result: a name is shown as free only when
                 // the server reports no match.
-                ListViewItemWord listItemSuffix = new ListViewItemWord(uriSuffix, !IsWebsiteUp(uriSuffix));
+                ListViewItemWord listItemSuffix = new ListViewItemWord(uriSuffix, !IsDomainRegistered(uriSuffix));
                 System.Action updateUiSuffix = () => { if (!worker.CancellationPending) lvWords.Items.Add(listItemSuffix); };
                 // Each row is added through the list's Dispatcher because its Items may only be
                 // changed on the UI thread; a row of a cancelled search is dropped there, after
@@ -111,7 +111,7 @@ namespace DomainNameGenerator
                 lvWords.Dispatcher.Invoke(DispatcherPriority.Render, updateUiSuffix);
 
                 string uriPrefix = word + customerWord + ".com";
-                ListViewItemWord listItemPrefix = new ListViewItemWord(uriPrefix, !IsWebsiteUp(uriPrefix));
+                ListViewItemWord listItemPrefix = new ListViewItemWord(uriPrefix, !IsDomainRegistered(uriPrefix));
                 System.Action updateUiPrefix = () => { if (!worker.CancellationPending) lvWords.Items.Add(listItemPrefix); };
                 lvWords.Dispatcher.Invoke(DispatcherPriority.Render, updateUiPrefix);
             }
@@ -122,7 +122,7 @@ namespace DomainNameGenerator
         /// closes the connection. Returns true when the reply lacks "No match for", so any other
         /// reply text counts as registered.
         /// </summary>
-        private Boolean IsWebsiteUp(String uri)
+        private Boolean IsDomainRegistered(String uri)
         {
             StringBuilder buff = new StringBuilder();
             // One new connection is opened per name and closed, with its stream, once the reply
